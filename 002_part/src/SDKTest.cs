@@ -22,14 +22,14 @@ public class SDKTest : MonoBehaviour
 		if(GUILayout.Button("GuestLogin", GUILayout.Width(150),GUILayout.Height(70)))
 		{
 			Dictionary<eLoginInfo, string> loginInfo = new Dictionary<eLoginInfo, string>();
-			loginInfo.Add(eLoginInfo.LOGIN_TYPE,BELNELIOParam.m_strOverSeaAuto);
+			loginInfo.Add(eLoginInfo.Login_Type,BELNELIOParam.m_strOverSeaAuto);
 			BELNELIOMgr.Instance.Login(OnLoginSDK,OnSwitchSDK,loginInfo);
 		}
 
 		if(GUILayout.Button("BindGoogleLogin", GUILayout.Width(150),GUILayout.Height(70)))
 		{
 			Dictionary<eLoginInfo, string> loginInfo = new Dictionary<eLoginInfo, string>();
-			loginInfo.Add(eLoginInfo.LOGIN_TYPE,BELNELIOParam.m_strLoginGoogle);
+			loginInfo.Add(eLoginInfo.Login_Type,BELNELIOParam.m_strLoginGoogle);
 			// The same callback serves bind and unbind; the bool picks the action and the login
 			// type picks the provider.
 			BELNELIOMgr.Instance.SetAccountBinding(true,loginInfo,OnBindAccount);
@@ -38,21 +38,21 @@ public class SDKTest : MonoBehaviour
 		if(GUILayout.Button("UN_BindGoogleLogin", GUILayout.Width(150),GUILayout.Height(70)))
 		{
 			Dictionary<eLoginInfo, string> loginInfo = new Dictionary<eLoginInfo, string>();
-			loginInfo.Add(eLoginInfo.LOGIN_TYPE,BELNELIOParam.m_strLoginGoogle);
+			loginInfo.Add(eLoginInfo.Login_Type,BELNELIOParam.m_strLoginGoogle);
 			BELNELIOMgr.Instance.SetAccountBinding(false,loginInfo,OnBindAccount);
 		}
 
 		if(GUILayout.Button("BindFacebook", GUILayout.Width(150),GUILayout.Height(70)))
 		{
 			Dictionary<eLoginInfo, string> loginInfo = new Dictionary<eLoginInfo, string>();
-			loginInfo.Add(eLoginInfo.LOGIN_TYPE,BELNELIOParam.m_strLoginFaceBook);
+			loginInfo.Add(eLoginInfo.Login_Type,BELNELIOParam.m_strLoginFaceBook);
 			BELNELIOMgr.Instance.SetAccountBinding(true,loginInfo,OnBindAccount);
 		}
 
 		if(GUILayout.Button("UN_BindFacebook", GUILayout.Width(150),GUILayout.Height(70)))
 		{
 			Dictionary<eLoginInfo, string> loginInfo = new Dictionary<eLoginInfo, string>();
-			loginInfo.Add(eLoginInfo.LOGIN_TYPE,BELNELIOParam.m_strLoginFaceBook);
+			loginInfo.Add(eLoginInfo.Login_Type,BELNELIOParam.m_strLoginFaceBook);
 			BELNELIOMgr.Instance.SetAccountBinding(false,loginInfo,OnBindAccount);
 		}
 
