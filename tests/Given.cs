@@ -11,13 +11,14 @@ using zenderix.unity3d;
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
 /// <summary>
-/// What each test starts from: a GameData.cf of its own in StreamingAssets, and the bridge driven
-/// through the player loop as the program drives it.
+/// What each test starts from: a GameData.cf of its own in StreamingAssets, the server stand-in on a
+/// free port, and the bridge driven through the player loop as the program drives it.
 /// </summary>
 static class Given
 {
 	public static readonly string m_strShippedAssets = Path.Combine (AppContext.BaseDirectory, "StreamingAssets");
 	public static readonly int m_nPort = FreePort ();
+	public static readonly ZendeRixServer.Server m_server = new ZendeRixServer.Server (m_nPort);
 
 	public static int FreePort ()
 	{
@@ -52,6 +53,14 @@ static class Given
 	{
 		TortaDorTokenData result = null;
 		BELNELIOMgr.Instance.Login (data => result = data, onSwitch, new Dictionary<eLoginInfo, string> { { eLoginInfo.Login_Type, strType } });
+		PlayerLoop.RunUntilSettled ();
+		return result;
+	}
+
+	public static BELNELIOBindAccount Bind (bool isBind, string strType)
+	{
+		BELNELIOBindAccount result = null;
+		BELNELIOMgr.Instance.SetAccountBinding (isBind, new Dictionary<eLoginInfo, string> { { eLoginInfo.Login_Type, strType } }, data => result = data);
 		PlayerLoop.RunUntilSettled ();
 		return result;
 	}
