@@ -544,9 +544,8 @@ namespace zenderix.unity3d
 				
 				string strPayInfo = ZendeRixTools.Instance.GetCurHttpInfoByType (HttpType.m_nPayInfo);
 
-				// This verification is asynchronous, so the m_onPay call at the end of the method
-				// runs first and gets info before the server has answered. The filled info is
-				// never passed on by this lambda.
+				// This verification is asynchronous, so the pay callback fires from its answer,
+				// with the info that answer filled, and not at the end of the method.
 				ZendeRixTools.Instance.StartWWWW (strPayInfo, (strPay) => {
 					JsonData jd = new JsonData ();
 					jd = LitJson.JsonMapper.ToObject (strPay);
@@ -563,7 +562,11 @@ namespace zenderix.unity3d
 						info.m_strErrorInfo = strResult;	
 						Debug.LogError ("ZendeRix:支付失败" + strPay);
 					}
+					if (m_onPay != null) {
+						m_onPay (info);
+					}
 				});
+				return;
 			} else if (SubStrings [0] == "1" && SubStrings [1] == "2") {
 				info.m_eErrorCode = eResultInfo.Result_Success;
 			}
