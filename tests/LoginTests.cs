@@ -57,6 +57,20 @@ public class LoginTests
 	}
 
 	[Fact]
+	public void PanelButtonsLoginAndBindWithTheTypeTheyName ()
+	{
+		new GameObject ().AddComponent<SDKTest> ();
+		PlayerLoop.Press ("GuestLogin");
+		PlayerLoop.RunUntilSettled ();
+		Assert.Equal (BELNELIOParam.m_strLoginGuest, ZendeRixTools.Instance.GetPlayerLoginType ());
+
+		PlayerLoop.Press ("BindGoogleLogin");
+		PlayerLoop.RunUntilSettled ();
+		Assert.Equal (new[] { "Login({\"Login_Type\":\"6\"})" }, NativeSDK.m_listCalls);
+		Assert.Equal (BELNELIOParam.m_strLoginGoogle, ZendeRixTools.Instance.GetPlayerLoginType ());
+	}
+
+	[Fact]
 	public void ServerDownReachesTheLoginCallbackAsATimeout ()
 	{
 		Given.Bridge (Given.FreePort ());
