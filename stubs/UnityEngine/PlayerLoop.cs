@@ -41,16 +41,14 @@ namespace UnityEngine
 
 		static void Step (Routine r)
 		{
-			try {
-				if (r.m_enumerator.MoveNext ()) {
-					WaitForSeconds wait = r.m_enumerator.Current as WaitForSeconds;
-					r.m_fWakeTime = wait == null ? 0 : Time.realtimeSinceStartup + wait.m_fSeconds;
-					return;
-				}
-			} catch (Exception ex) {
-				Debug.LogError (ex.ToString ());
+			bool isRunning = false;
+			Guard (() => isRunning = r.m_enumerator.MoveNext ());
+			if (!isRunning) {
+				m_listRoutines.Remove (r);
+				return;
 			}
-			m_listRoutines.Remove (r);
+			WaitForSeconds wait = r.m_enumerator.Current as WaitForSeconds;
+			r.m_fWakeTime = wait == null ? 0 : Time.realtimeSinceStartup + wait.m_fSeconds;
 		}
 
 		static void Guard (Action action)
