@@ -377,8 +377,8 @@ namespace zenderix.unity3d
 							Debug.LogError ("ZendeRix:登录SDK成功" + strJsonData);
 						}
 					} else {
-						// A missing key or malformed JSON is caught and only logged. The callback
-						// below still fires, carrying whatever info holds at that point.
+						// A missing key or malformed JSON is caught and logged. The callback below
+						// still fires, with the result set to fail.
 						try {
 							JsonData jd = LitJson.JsonMapper.ToObject (strJsonData);
 							string strResult = jd ["result"].ToString ();
@@ -424,6 +424,8 @@ namespace zenderix.unity3d
 								}
 							}
 						} catch (Exception ex) {
+							info.m_eErrorCode = eResultInfo.Result_Fail;
+							BindInfo.m_eErrorCode = eResultInfo.Result_Fail;
 							Debug.LogError ("ZendeRix=" + ex.ToString ());
 						}
 					}
