@@ -549,6 +549,15 @@ namespace zenderix.unity3d
 				// This verification is asynchronous, so the pay callback fires from its answer,
 				// with the info that answer filled, and not at the end of the method.
 				ZendeRixTools.Instance.StartWWWW (strPayInfo, (strPay) => {
+					// "-1" is how StartWWWW reports a failed or timed-out request; it is not JSON.
+					if (strPay == "-1") {
+						if (m_onPay != null) {
+							info.m_eErrorCode = eResultInfo.Result_Fail;
+							info.m_strErrorInfo = "验证连接超时";
+							m_onPay (info);
+						}
+						return;
+					}
 					JsonData jd = new JsonData ();
 					jd = LitJson.JsonMapper.ToObject (strPay);
 					string strResult = jd ["result"].ToString ();
