@@ -472,9 +472,8 @@ namespace zenderix.unity3d
 				// request.
 				GetPayOrderByProduct (strProductID, strcustom,strParam,(strOrder,strServParam)=>{
 					
-					// An empty order id means creation failed or the server answered "-1". In the
-					// "-1" case GetPayOrderByProduct has already reported a failure, so m_onPay
-					// can fire twice for one payment.
+					// An empty order id means the server did not create the order. A failed request
+					// ("-1") was already reported by GetPayOrderByProduct and does not reach here.
 					if (string.IsNullOrEmpty (strOrder)) {
 						Debug.LogError ("ZendeRix:创建订单号失败");
 						if (m_onPay != null) {
@@ -742,8 +741,9 @@ namespace zenderix.unity3d
 			string strOrder = "";
 			string strServerParam = "";
          
-			// The callback always runs with the order and server param, which stay empty on any
-			// failure. The caller detects failure by the empty order id.
+			// A failed request ("-1") is reported here and the callback does not run. Otherwise it
+			// runs with the order and server param, which stay empty when no order was created.
+			// The caller detects that by the empty order id.
 			ZendeRixTools.Instance.StartWWWW (strPayInfo, (PayOrder) => {
 				
 				if (PayOrder == "-1") {
@@ -754,6 +754,7 @@ namespace zenderix.unity3d
 						info.m_strErrorInfo = "创建订单号失败";
 						m_onPay (info);
 					}
+					return;
 
 					
 				} else {
