@@ -209,11 +209,11 @@ namespace zenderix.unity3d
 			// come after the auto-type rewrite above.
 			string strGamedataKey = ZendeRixTools.Instance.GetGameDataKeyByLoginType (m_strPlayerLoginType);
 
-			// The dictionary indexer throws for a missing key. The null check only catches an
-			// entry stored as null, and the fields read next would still throw on it.
-			GameJsonData GameData = m_DictGameJsonData [strGamedataKey];
+			// A login type with no config entry is logged and the login stops here.
+			GameJsonData GameData = m_DictGameJsonData.ContainsKey (strGamedataKey) ? m_DictGameJsonData [strGamedataKey] : null;
 			if (GameData == null) {
 				Debug.LogError ("ZendeRix:没有配置当前登录的渠道");
+				return;
 			}
 			
 			m_strGameID = GameData.m_strGameID;
@@ -822,9 +822,10 @@ namespace zenderix.unity3d
 			
 			string strGamedataKey = ZendeRixTools.Instance.GetGameDataKeyByLoginType(m_strPlayerLoginType);
 			
-			GameJsonData GameData = m_DictGameJsonData [strGamedataKey];
+			GameJsonData GameData = m_DictGameJsonData.ContainsKey (strGamedataKey) ? m_DictGameJsonData [strGamedataKey] : null;
 			if (GameData == null) {
 				Debug.LogError ("ZendeRix:没有配置当前登录的渠道");
+				return;
 			}
 			
 			m_strGameID = GameData.m_strGameID;
