@@ -255,7 +255,7 @@ namespace zenderix.unity3d
 					}
 				}
 
-			} else {
+			} else if (m_BELNELIO != null) {
 				m_BELNELIO.Login (strJsonData);
 			}
 					
@@ -834,9 +834,10 @@ namespace zenderix.unity3d
 			m_strPayChannelID = GameData.m_strPayChannel;
 			ZendeRixTools.Instance.m_strHttps = GameData.m_strHttps;
 			
-			// This reuses the bridge created by Login. It is null if Login never reached platform
-			// setup.
-			m_BELNELIO.Login (strJsonData);
+			// This reuses the bridge created by Login. Without one (no login yet, or in the editor)
+			// the native login is skipped.
+			if (m_BELNELIO != null)
+				m_BELNELIO.Login (strJsonData);
 		}
 		
 		private void GuestUUIDCallBack (string strUUID)
