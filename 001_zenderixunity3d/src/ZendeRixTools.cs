@@ -102,6 +102,7 @@ namespace zenderix.unity3d
                     cb("-1");
                 }
             }
+            m_www.Dispose();
         }
 
         /// <summary>
