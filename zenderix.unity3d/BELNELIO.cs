@@ -337,9 +337,9 @@ namespace zenderix.unity3d
 					ez_token = m_strEzToken;
 				}
 				
-				TokenStruct tsAppid = new TokenStruct ("appid", m_strGameID.ToString ());
-				TokenStruct tsChannel = new TokenStruct ("channel", m_strLoginChannelID.ToString ());
-				TokenStruct tsVer = new TokenStruct ("ver", strSDKVer.ToString ());
+				TokenStruct tsAppid = new TokenStruct ("appid", m_strGameID);
+				TokenStruct tsChannel = new TokenStruct ("channel", m_strLoginChannelID);
+				TokenStruct tsVer = new TokenStruct ("ver", strSDKVer);
 				TokenStruct tsOpenid = new TokenStruct ("openid", strOpenID);
 				TokenStruct tsToken = new TokenStruct ("token", strToken);
 				TokenStruct tsParam = new TokenStruct ("param", param);
@@ -528,8 +528,8 @@ namespace zenderix.unity3d
 				string strProductID = SubStrings [3];
 				string strSerNumber = SubStrings [4];
 
-				TokenStruct tsAppid = new TokenStruct ("appid", m_strGameID.ToString ());
-				TokenStruct tsChannel = new TokenStruct ("channel", m_strPayChannelID.ToString ());
+				TokenStruct tsAppid = new TokenStruct ("appid", m_strGameID);
+				TokenStruct tsChannel = new TokenStruct ("channel", m_strPayChannelID);
 				TokenStruct tsVer = new TokenStruct ("ver", m_strSDKVer);
 				TokenStruct tsOpenid = new TokenStruct ("openid", m_strOpenID);
 				TokenStruct tsOrderid = new TokenStruct ("order_id", m_strOrderID);
@@ -557,8 +557,7 @@ namespace zenderix.unity3d
 						}
 						return;
 					}
-					JsonData jd = new JsonData ();
-					jd = LitJson.JsonMapper.ToObject (strPay);
+					JsonData jd = LitJson.JsonMapper.ToObject (strPay);
 					string strResult = jd ["result"].ToString ();
 					if (strResult == "success") {
 						info.m_eErrorCode = eResultInfo.Result_Success;
@@ -714,10 +713,10 @@ namespace zenderix.unity3d
 		private void GetPayOrderByProduct (string strProductID,string strcustom,string strParam,Action<string, string> cb)
 		{			
 			
-			TokenStruct tsAppid = new TokenStruct ("appid", m_strGameID.ToString ());
-			TokenStruct tsChannel = new TokenStruct ("channel", m_strPayChannelID.ToString ());
-			TokenStruct tsOpenid = new TokenStruct ("openid", m_strOpenID.ToString ());
-			TokenStruct tsEzOpenid = new TokenStruct ("ez_openid", m_strEZ_OpenID.ToString ());
+			TokenStruct tsAppid = new TokenStruct ("appid", m_strGameID);
+			TokenStruct tsChannel = new TokenStruct ("channel", m_strPayChannelID);
+			TokenStruct tsOpenid = new TokenStruct ("openid", m_strOpenID);
+			TokenStruct tsEzOpenid = new TokenStruct ("ez_openid", m_strEZ_OpenID);
 			TokenStruct tsToken = new TokenStruct ("token", m_strToken);		
 			TokenStruct tsProductid = new TokenStruct ("productid", strProductID.ToString ());
 			TokenStruct tsVer = new TokenStruct ("ver", m_strSDKVer);

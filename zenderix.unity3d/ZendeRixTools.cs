@@ -51,9 +51,8 @@ namespace zenderix.unity3d
                 // loads.
                 if (_Instance == null)
                 {
-                    GameObject gb = new GameObject();
-                    gb.name = m_strCallBack;
-                    m_objGameObject = gb;
+                    m_objGameObject = new GameObject();
+                    m_objGameObject.name = m_strCallBack;
                     _Instance = m_objGameObject.AddComponent<ZendeRixTools>();
                     DontDestroyOnLoad(m_objGameObject);
                 }
@@ -140,12 +139,12 @@ namespace zenderix.unity3d
                 if (isJsonDataContainskey(jsonData[i], "GameID") && isJsonDataContainskey(jsonData[i], "PackageName") && isJsonDataContainskey(jsonData[i], "LoginChannelID") && isJsonDataContainskey(jsonData[i], "PayChannelID") && isJsonDataContainskey(jsonData[i], "Https") && isJsonDataContainskey(jsonData[i], "type"))
                 {
                     GameJsonData jdata = new GameJsonData();
-                    jdata.m_strGameID = (jsonData[i]["GameID"]).ToString();
-                    jdata.m_strPackageName = (jsonData[i]["PackageName"]).ToString();
-                    jdata.m_strHttps = (jsonData[i]["Https"]).ToString();
-                    jdata.m_strLoginChannel = (jsonData[i]["LoginChannelID"]).ToString();
-                    jdata.m_strPayChannel = (jsonData[i]["PayChannelID"]).ToString();
-                    jdata.m_strSDKType = (jsonData[i]["type"]).ToString();
+                    jdata.m_strGameID = jsonData[i]["GameID"].ToString();
+                    jdata.m_strPackageName = jsonData[i]["PackageName"].ToString();
+                    jdata.m_strHttps = jsonData[i]["Https"].ToString();
+                    jdata.m_strLoginChannel = jsonData[i]["LoginChannelID"].ToString();
+                    jdata.m_strPayChannel = jsonData[i]["PayChannelID"].ToString();
+                    jdata.m_strSDKType = jsonData[i]["type"].ToString();
                     // A repeated "type" makes Add throw, so each type may appear only once.
                     dict.Add(jdata.m_strSDKType, jdata);
                 }
@@ -214,7 +213,7 @@ namespace zenderix.unity3d
                     using (Stream fileStream = System.IO.File.OpenRead(strPath))
                     {
                         readByte = new byte[fileStream.Length];
-                        fileStream.Read(readByte, 0, (int)readByte.Length);
+                        fileStream.Read(readByte, 0, readByte.Length);
                         fileStream.Close();
                         fileStream.Dispose();
                     }
@@ -302,7 +301,6 @@ namespace zenderix.unity3d
         /// </summary>
         public bool isJsonDataContainskey(JsonData info, string key)
         {
-            bool isContainer = false;
             if (info == null)
             {
                 return false;
@@ -317,11 +315,7 @@ namespace zenderix.unity3d
             {
                 return false;
             }
-            if (dict.Contains(key))
-            {
-                isContainer = true;
-            }
-            return isContainer;
+            return dict.Contains(key);
         }
 
         /// <summary>
@@ -352,8 +346,7 @@ namespace zenderix.unity3d
 
         public string GetPlayerLoginType()
         {
-            string loginType = PlayerPrefs.GetString("BELNELIO_LoginType");
-            return loginType;
+            return PlayerPrefs.GetString("BELNELIO_LoginType");
         }
 
         /// <summary>
