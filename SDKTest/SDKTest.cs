@@ -58,9 +58,9 @@ public class SDKTest : MonoBehaviour
 
 	}
 
-	public void OnLoginSDK(TortaDorTokenData strInfo)
+	public void OnLoginSDK(TortaDorTokenData info)
 	{
-		Debug.Log("OnLoginSDK:" + strInfo);
+		Debug.Log("OnLoginSDK:" + info);
 	}
 
 	public void OnSwitchSDK(string strAccount)

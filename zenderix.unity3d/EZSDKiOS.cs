@@ -66,8 +66,8 @@ namespace zenderix.unity3d
         public override void Pay(string strOrder, string strJson, string strCustom, string strParam, string strServerParam = "")
         {
             JsonData json = JsonMapper.ToObject(strJson);
-            string tableproductID = json[ePayInfo.ProductID.ToString()].ToString();
-            _Pay(tableproductID);
+            string strProductID = json[ePayInfo.ProductID.ToString()].ToString();
+            _Pay(strProductID);
         }
 
         /// <summary>

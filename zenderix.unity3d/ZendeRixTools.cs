@@ -69,22 +69,22 @@ namespace zenderix.unity3d
         /// Reports "-1" to cb on timeout or on a request error, so a body equal to "-1" cannot be
         /// told apart from a failure.
         /// </summary>
-        IEnumerator WWWCoroutine(string strUrl, ReadWWW cb, WWWForm from = null)
+        IEnumerator WWWCoroutine(string strUrl, ReadWWW cb, WWWForm form = null)
         {
             float t = Time.realtimeSinceStartup;
-            WWW m_www = null;
-            if (from == null)
+            WWW www = null;
+            if (form == null)
             {
-                m_www = new WWW(strUrl);
+                www = new WWW(strUrl);
             }
             else
             {
-                m_www = new WWW(strUrl, from);
+                www = new WWW(strUrl, form);
             }
 
             // Waits at most 10 seconds of real time, so a paused timeScale does not stretch the
             // wait.
-            while (!m_www.isDone && Time.realtimeSinceStartup - t < 10.0f)
+            while (!www.isDone && Time.realtimeSinceStartup - t < 10.0f)
                 yield return new WaitForSeconds(Time.deltaTime);
             if (Time.realtimeSinceStartup - t >= 10.0f)
             {
@@ -92,16 +92,16 @@ namespace zenderix.unity3d
             }
             else
             {
-                if (string.IsNullOrEmpty(m_www.error))
+                if (string.IsNullOrEmpty(www.error))
                 {
-                    cb(m_www.text);
+                    cb(www.text);
                 }
                 else
                 {
                     cb("-1");
                 }
             }
-            m_www.Dispose();
+            www.Dispose();
         }
 
         /// <summary>
