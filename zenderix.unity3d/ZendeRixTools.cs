@@ -113,7 +113,7 @@ namespace zenderix.unity3d
             {
                 return;
             }
-            base.StartCoroutine(WWWCoroutine(strUrl, cb));
+            StartCoroutine(WWWCoroutine(strUrl, cb));
         }
 
         /// <summary>
